@@ -1,0 +1,20 @@
+namespace SFTDOTT
+{
+    /// <summary>
+    /// The main class.
+    /// </summary>
+    internal static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        static void Main(string[] args)
+        {
+            // Disposing the game on exit releases its graphics and content resources.
+            using (Game1 game = new Game1())
+            {
+                game.Run();
+            }
+        }
+    }
+}
