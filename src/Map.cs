@@ -225,10 +225,10 @@ namespace SFTDOTT {
             //Now for the fun part!
             for (int i = 0; i < maxRooms; i++) {
                 if (roomPos[i, 0] == 1) {
-                    // The floor fills one tile less than the stored width and height, so the last
-                    // row and column of each room stay solid.
-                    for (int y = roomPos[i, 2]; y < roomPos[i, 2] + roomPos[i, 4] - 1; y++) {
-                        for (int x = roomPos[i, 1]; x < roomPos[i, 1] + roomPos[i, 3] - 1; x++) {
+                    // The floor fills the stored width and height, so every point the corridors
+                    // start or end at lies on the room's floor.
+                    for (int y = roomPos[i, 2]; y < roomPos[i, 2] + roomPos[i, 4]; y++) {
+                        for (int x = roomPos[i, 1]; x < roomPos[i, 1] + roomPos[i, 3]; x++) {
                             mapData[x, y] = (sbyte)WorldRng.Next(2);
                             mapBoundData[x, y] = 0;
                         }
@@ -285,18 +285,20 @@ namespace SFTDOTT {
                 int x0 = x;
                 int y0 = y;
                 if (x < tx) {
-                    for (int ix = x; ix < tx; ix++) {
+                    for (int ix = x; ix <= tx; ix++) {
                         mapData[ix, y] = (sbyte)IRandom(2);
                         mapBoundData[ix, y] = 0;
-                        // x0 ends one tile short of the far end of the horizontal leg, and the
-                        // vertical leg turns at that column. When x equals tx, x0 stays at x.
+                        // x0 ends at tx, the far end of the horizontal leg, and the vertical leg
+                        // turns at that column. When x equals tx, x0 stays at x.
                         x0 = ix;
                     }
                 } else if (x > tx) {
                     for (int ix = tx; ix < x; ix++) {
                         mapData[ix, y] = (sbyte)IRandom(2);
                         mapBoundData[ix, y] = 0;
-                        x0 = ix;
+                        // This leg starts at tx, so the vertical leg turns at the middle room's
+                        // column.
+                        x0 = tx;
                     }
                 }
                 if (y < ty) {

@@ -4,8 +4,8 @@ using Microsoft.Xna.Framework.Input;
 namespace SFTDOTT.Items
 {
     /// <summary>
-    /// Body armour. Its adef (10) sets the DEF number shown in the menu, while OnUse gives the
-    /// player 14.
+    /// Body armour. Its adef (10) sets the DEF number shown in the menu, and OnUse gives the
+    /// player the same 10.
     /// </summary>
     class ItemMagicArmor: Item
     {
@@ -35,9 +35,7 @@ namespace SFTDOTT.Items
                 }
                 equipped = true;
                 player.aname = "M.ARMOR";
-                // Differs from the adef of 10 set in the constructor; the menu's DEF number and
-                // the player's real defence do not match.
-                player.adef = 14;
+                player.adef = 10;
             }
             else
             {
