@@ -116,7 +116,7 @@ namespace SFTDOTT.Tests
             while ((exit = System.Array.IndexOf(Collision(map), 3)) < 0)
             {
                 d.Press(Keys.R);
-                d.RunUntil(() => map.doneGenerating);
+                d.RunUntil(() => map.doneGenerating && GameDriver.Get<bool>(d.Game, "setPlayer"));
             }
             int[] before = Collision(map);
             Player p = d.Game.player;
