@@ -71,7 +71,8 @@ namespace SFTDOTT {
         //Override for function on Drop
         public virtual void OnDrop(Game1 game, Player player) {
             // Dropping always removes the whole stack, so the text only changes for a single item
-            // versus more than one.
+            // versus more than one. Dropping the worn armour takes it off the player as well.
+            if (equipped && isArmor) { player.aname = "NOTHING"; player.adef = 0; }
             if (stackSize == 1) {
                 game.c_tb = new Textbox("You dropped the " + name + ".", game.genFont, game.spr_textbox);
             } else game.c_tb = new Textbox("You dropped all the " + name + "s.", game.genFont, game.spr_textbox);

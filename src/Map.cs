@@ -344,9 +344,8 @@ namespace SFTDOTT {
             Random rng = new Random();
             int result = 0;
             for (int i = 0; i < n; i++) {
-                // Each step adds rng.Next() times 6, where Next() can be as large as int.MaxValue,
-                // so the product can overflow.
-                result += rng.Next() * 6;
+                // Each step adds one six-sided die, 1 to 6.
+                result += rng.Next(6) + 1;
             }
             return result;
         }

@@ -94,11 +94,17 @@ namespace SFTDOTT.Tests
             d.Press(Keys.C);
             d.CloseTextbox();
             Item[] slots = d.Inventory.itemSlots;
+            Player p = d.Game.player;
 
+            d.OpenInventory();
+            d.Press(Keys.Space);
+            d.CloseTextbox();
             d.OpenInventory();
             d.Press(Keys.D);
             Assert.Null(slots[0]);
             Assert.Equal("You dropped all the Clothess.", d.Game.c_tb.message);
+            Assert.Equal("NOTHING", p.aname);
+            Assert.Equal(0, p.adef);
 
             d.Inventory.GiveItem(d.Game, new ItemPotion(), 1);
             Assert.Same(slots[0], slots.First(i => i != null && i.name == "Potion"));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -36,6 +37,14 @@ namespace SFTDOTT.Tests
                     for (int ty = 0; ty < 60; ty++)
                         Assert.True(seen[tx, ty] || map.GetThisCode(tx * 32, ty * 32) == 1, "level " + level + ": tile " + tx + "," + ty + " can't be reached");
             }
+        }
+
+        [Fact]
+        public void RollDiceSumsSixSidedDice()
+        {
+            var map = new Map();
+            var sums = Enumerable.Range(0, 600).Select(i => map.RollDice(2)).Distinct().OrderBy(n => n);
+            Assert.Equal(Enumerable.Range(2, 11), sums);
         }
     }
 }
