@@ -243,8 +243,8 @@ namespace SFTDOTT
                 {
                     // Equippable items show DEF if they are armour and ATK otherwise. They show
                     // "equip" instead of "use".
-                    bool dude = itemSlots[(cy * 6) + cx].canEquip;
-                    if (dude)
+                    bool canEquip = itemSlots[(cy * 6) + cx].canEquip;
+                    if (canEquip)
                     {
                         if (itemSlots[(cy * 6) + cx].isArmor)
                         {
@@ -259,7 +259,7 @@ namespace SFTDOTT
                     }
                     sb.DrawString(nfont, "Press D to drop.",
                                 new Vector2(x - aoffset + 10, y + my - 34), Color.Gray);
-                    if (!dude)
+                    if (!canEquip)
                         sb.DrawString(nfont, "Press SPACE to use.",
                                     new Vector2(x - aoffset + 10, y + my - 24), Color.Gray);
                     else
