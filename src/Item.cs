@@ -131,10 +131,9 @@ namespace SFTDOTT.Items {
                     }
                 }
                 equipped = true;        //Equip self
-                // These player stats are set directly rather than taken from adef, so they have to
-                // change along with the values set in the constructor.
+                // The armour name is written out here, while the defence is taken from adef.
                 player.aname = "L.ARMOR";   //Change player armor name
-                player.adef = 2;            //Change player armor defense
+                player.adef = adef;         //Change player armor defense
             } else {                        //Otherwise unequip
                 equipped = false;
                 player.aname = "NOTHING";

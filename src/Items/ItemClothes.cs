@@ -37,7 +37,7 @@ namespace SFTDOTT.Items
                 }
                 equipped = true;
                 player.aname = "CLOTHES";
-                player.adef = 1;
+                player.adef = adef;
             }
             else
             {

@@ -35,7 +35,7 @@ namespace SFTDOTT.Items
                 }
                 equipped = true;
                 player.aname = "M.ARMOR";
-                player.adef = 10;
+                player.adef = adef;
             }
             else
             {

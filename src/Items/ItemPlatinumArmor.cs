@@ -40,7 +40,7 @@ namespace SFTDOTT.Items
                 }
                 equipped = true;
                 player.aname = "P.ARMOR";
-                player.adef = 8;
+                player.adef = adef;
             }
             else
             {

@@ -34,7 +34,7 @@ namespace SFTDOTT.Items
                 }
                 equipped = true;
                 player.aname = "S.ARMOR";
-                player.adef = 4;
+                player.adef = adef;
             }
             else
             {
