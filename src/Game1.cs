@@ -377,13 +377,9 @@ namespace SFTDOTT
         public void Draw( SpriteBatch sb , int tx , int ty , int x , int y )
         {
             // draw a single tile..
-            int sx = tx;
-            int sy = ty;
-
             SpriteEffects spre;
             spre = ((flipX)?SpriteEffects.FlipHorizontally:SpriteEffects.None) | ((flipY)?SpriteEffects.FlipVertically:SpriteEffects.None); // silly..
-            Rectangle src = new Rectangle( sx*width , sy*height , width , height );
-            Rectangle dest = new Rectangle( x * ( width * (int)scale ) , y * ( width * (int)scale ) , x*( width * (int)scale )+width , y*( height * (int)scale ) + height );
+            Rectangle src = new Rectangle( tx*width , ty*height , width , height );
             sb.Draw( tileData , new Vector2( x , y ) , src , Color.White , 0.0f , new Vector2(0.0f,0.0f) , (float)scale , spre , 1.0f );
         }
     }

@@ -283,7 +283,6 @@ namespace SFTDOTT {
                 tx = WorldRng.Next(roomPos[middle, 3]) + roomPos[middle, 1];
                 ty = WorldRng.Next(roomPos[middle, 4]) + roomPos[middle, 2];
                 int x0 = x;
-                int y0 = y;
                 if (x < tx) {
                     for (int ix = x; ix <= tx; ix++) {
                         mapData[ix, y] = (sbyte)IRandom(2);
@@ -403,13 +402,13 @@ namespace SFTDOTT {
                                 }
                             }
                             mapData[x, Math.Max(0, y-2)] = (sbyte)wall; //Place our wall covering above our'n
-                            mapData[x, Math.Max(0, y - 3)] = (sbyte)TL_WALL_B; //Two above our'n
+                            mapData[x, Math.Max(0, y - 3)] = TL_WALL_B; //Two above our'n
                             // If the cell at y-5 is in use and is not a border, the cap at y-4
                             // becomes a double-sided border, so that it borders both areas.
                             if (!IsBorder(mapData[x, Math.Max(0,y - 5)]) && mapData[x, Math.Max(0, y - 5)] != -1) { //If this tile is not a below border tile
                                 //Place a newly bordered tile my'fwends
-                                mapData[x, Math.Max(0,y - 4)] = (sbyte)TLW_C_DBLH; 
-                            } else mapData[x, Math.Max(0, y - 4)] = (sbyte)TLW_DOWN; //Otherwise place a fake border tile to look ok
+                                mapData[x, Math.Max(0,y - 4)] = TLW_C_DBLH; 
+                            } else mapData[x, Math.Max(0, y - 4)] = TLW_DOWN; //Otherwise place a fake border tile to look ok
                         } else {
                             //---Fix other border tiles---
                             if (nd == -1) {

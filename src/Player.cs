@@ -85,8 +85,6 @@ namespace SFTDOTT
         public void DrawStats(SpriteBatch sb, Game1 game, SpriteFont fnt, Texture2D box)
         {
             //Menu defaults
-            Int32 widthC = 18 * (Int32)fnt.Spacing;
-            Int32 ypos = 15 * fnt.LineSpacing;
             Int32 spacing = fnt.LineSpacing;
 
             //Do player info box
